@@ -17,6 +17,7 @@ public class Scene
 	{
 		GameObject.live.Clear();
 		Time.time = 0;
+		Time.deltaTime = 1 / 30f;
 		Screen.width = 320;
 		Screen.height = 480;
 		// 24 pixels a unit over the board: the cells' centres at x 52..268, y 308..92
@@ -73,7 +74,6 @@ public class Scene
 
 	public void Frame()
 	{
-		Time.deltaTime = 1 / 30f;
 		Time.time = ++frame / 30f;
 		game.Update();
 		foreach (IEnumerator routine in coroutines.Keys.ToList())
