@@ -166,7 +166,7 @@ public class GameTests : IDisposable
 		scene.Tap(160, 420);
 		Assert.Equal(GameState.MENU, game.gameState);
 		Assert.Equal("Main", game.uiPanelManager.current);
-		Assert.All(game.cards.Take(15), card => Assert.Equal(new Vector3(-10, 0, -4.5f), ((Card)card.GetComponent(typeof(Card))).destPos));
+		Assert.All(Enumerable.Range(0, 15), i => Assert.Equal(new Vector3(-10, 0, -4.5f), CardAt(i).destPos));
 	}
 
 	[Fact]
