@@ -176,7 +176,7 @@ public class Game: MonoBehaviour {
 		for(int x = 0; x < 4; x++) {
 			for(int i = 0; i < 4; i++) {
 				int f = x * 4 + i;
-				int cardIndex = (int) slots[f];
+				int cardIndex = slots[f];
 				if (cardIndex != 15) {
 					Card card = (Card)cards[cardIndex].GetComponent(typeof(Card));
 					card.field = f;
@@ -308,8 +308,8 @@ public class Game: MonoBehaviour {
 				if (card.row - 1 == freeSlot.y && card.cell == freeSlot.x) // try to slide up
 				{
 					nextPos = card.field - 4;
-					tempField = (int)slots[card.field];
-					int tempField2 = (int)slots[nextPos];
+					tempField = slots[card.field];
+					int tempField2 = slots[nextPos];
 					slots[card.field - 4] = tempField;
 					slots[card.field] = tempField2;
 					card.row--;
@@ -322,8 +322,8 @@ public class Game: MonoBehaviour {
 				}
 				else if (card.row + 1 == freeSlot.y && card.cell == freeSlot.x) // try to slide down
 				{
-					tempField = (int)slots[card.field + 4];
-					int tempField2 = (int)slots[card.field];
+					tempField = slots[card.field + 4];
+					int tempField2 = slots[card.field];
 					slots[card.field + 4] = tempField2;
 					slots[card.field] = tempField;
 					card.row++;
@@ -336,8 +336,8 @@ public class Game: MonoBehaviour {
 				}
 				else if (card.cell + 1 == freeSlot.x && card.row == freeSlot.y)  // try to slide right
 				{
-					tempField = (int)slots[card.field + 1];
-					int tempField2 = (int)slots[card.field];
+					tempField = slots[card.field + 1];
+					int tempField2 = slots[card.field];
 					slots[card.field + 1] = tempField2;
 					slots[card.field] = tempField;
 					card.cell++;
@@ -350,8 +350,8 @@ public class Game: MonoBehaviour {
 				}
 				else if (card.cell - 1 == freeSlot.x && card.row == freeSlot.y)  // try to slide left
 				{
-					tempField = (int)slots[card.field - 1];
-					int tempField2 = (int)slots[card.field];
+					tempField = slots[card.field - 1];
+					int tempField2 = slots[card.field];
 					slots[card.field - 1] = tempField2;
 					slots[card.field] = tempField;
 					card.cell--;
@@ -389,7 +389,7 @@ public class Game: MonoBehaviour {
 		if (currentMaterial >= cardTextures.Length)
 			currentMaterial = 0;
 		
-		SetMaterial((int)currentMaterial, false);
+		SetMaterial(currentMaterial, false);
 	}
 	
 	public void SetMaterial(int index, bool playSound) {
@@ -556,13 +556,13 @@ public class Game: MonoBehaviour {
 		int tempField1 = 0;
 		int tempField2 = 0;
 		
-		tempField1 = (int)slots[f1];
-		tempField2 = (int)slots[emptyField];
+		tempField1 = slots[f1];
+		tempField2 = slots[emptyField];
 		
 		slots[f1] = tempField2;
 		slots[emptyField] = tempField1;
 		
-		freeSlot.y = (int) Mathf.Floor(f1/4);
+		freeSlot.y = Mathf.Floor(f1/4);
 		freeSlot.x = f1%4;
 	}
 

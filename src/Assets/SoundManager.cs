@@ -17,23 +17,23 @@ public class SoundManager : MonoBehaviour
 	public void Start () 
 	{
 		sounds = ((AudioSource[]) new UnityScript.Lang.Array (GetComponentsInChildren (typeof(AudioSource))).ToBuiltin (typeof(AudioSource)));
-		soundVolume = (int)PlayerPrefs.GetInt ("VOLUME", 100);
-		AudioListener.volume = (float)((float)soundVolume * 0.01f);
+		soundVolume = PlayerPrefs.GetInt ("VOLUME", 100);
+		AudioListener.volume = soundVolume * 0.01f;
 	}
 
 	public int GetSoundVolume () 
 	{
-		return (int)soundVolume;
+		return soundVolume;
 	}
 	
 	public void SetSoundVolume (int val) 
 	{
-		int oldVal = (int)soundVolume;
+		int oldVal = soundVolume;
 		soundVolume = val;
 		if(oldVal != soundVolume) 
 		{
 			PlayerPrefs.SetInt ("VOLUME", soundVolume);
-			AudioListener.volume = (float)((float)soundVolume * 0.01f);
+			AudioListener.volume = soundVolume * 0.01f;
 		}
 	}
 	
