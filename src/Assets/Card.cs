@@ -21,9 +21,8 @@ public class Card: MonoBehaviour {
 		}
 		sprite.lowerLeftPixel = new Vector2(posX * 128, resY);
 		sprite.UpdateUVs();
-		float z = -90;
 		Vector3 a = transform.localEulerAngles;
-		a.x = z;
+		a.x = -90;
 		transform.localEulerAngles = a;
 	}
 	

@@ -272,7 +272,7 @@ public class Game: MonoBehaviour {
 			if (gamePaused)
 				elapsedTime = pauseTime - startTime;
 			ezLabelMove.Text = guiTextMoves + moves;
-			ezLabelTime.Text =  guiTextTime + (elapsedTime).ToString("f0");
+			ezLabelTime.Text =  guiTextTime + elapsedTime.ToString("f0");
 		}
 		
 		else if (gameState == GameState.FINISHED) {
@@ -298,7 +298,7 @@ public class Game: MonoBehaviour {
 		if (gameState == GameState.STOP)
 			return;
 		Ray ray = Camera.main.ScreenPointToRay(pos);
-		RaycastHit hit = new RaycastHit();
+		RaycastHit hit;
 		if (Physics.Raycast(ray, out hit, 40)) {
 			GameObject go = hit.transform.gameObject;
 			Card card = (Card) go.GetComponent(typeof (Card));
@@ -553,11 +553,8 @@ public class Game: MonoBehaviour {
 	}
 	
 	public void SwitchFields(int f1, int emptyField) {
-		int tempField1 = 0;
-		int tempField2 = 0;
-		
-		tempField1 = slots[f1];
-		tempField2 = slots[emptyField];
+		int tempField1 = slots[f1];
+		int tempField2 = slots[emptyField];
 		
 		slots[f1] = tempField2;
 		slots[emptyField] = tempField1;
