@@ -100,8 +100,8 @@ public class Game: MonoBehaviour {
 		yield return null;
 		SoundManager.GetInstance().PlaySound(3);
 		string firstStart = "VERYFIRSTSTART";
-		int verFirstStart = PlayerPrefs.GetInt(firstStart, 0);
-		if (verFirstStart == 0)
+		int veryFirstStart = PlayerPrefs.GetInt(firstStart, 0);
+		if (veryFirstStart == 0)
 		{
 			PlayerPrefs.SetInt(firstStart, 1);
 			PlayerPrefs.Save();
