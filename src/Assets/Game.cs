@@ -318,7 +318,7 @@ public class Game: MonoBehaviour {
 					freeSlot.y++;
 					
 					moves++;
-					SoundManager.GetInstance().PlaySound(5);
+					SoundManager.GetInstance().PlaySound((int)Sounds.Checkpoint);
 				}
 				else if (card.row + 1 == freeSlot.y && card.cell == freeSlot.x) // try to slide down
 				{
@@ -332,7 +332,7 @@ public class Game: MonoBehaviour {
 					freeSlot.y--;
 					
 					moves++;
-					SoundManager.GetInstance().PlaySound(5);
+					SoundManager.GetInstance().PlaySound((int)Sounds.Checkpoint);
 				}
 				else if (card.cell + 1 == freeSlot.x && card.row == freeSlot.y)  // try to slide right
 				{
@@ -346,7 +346,7 @@ public class Game: MonoBehaviour {
 					freeSlot.x--;
 					
 					moves++;
-					SoundManager.GetInstance().PlaySound(5);
+					SoundManager.GetInstance().PlaySound((int)Sounds.Checkpoint);
 				}
 				else if (card.cell - 1 == freeSlot.x && card.row == freeSlot.y)  // try to slide left
 				{
@@ -360,7 +360,7 @@ public class Game: MonoBehaviour {
 					freeSlot.x++;
 					
 					moves++;
-					SoundManager.GetInstance().PlaySound(5);
+					SoundManager.GetInstance().PlaySound((int)Sounds.Checkpoint);
 				}				
 			}
 			CheckWinCondition();
